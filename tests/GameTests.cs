@@ -88,8 +88,13 @@ public class GameTests
     {
         Load("Game");
         Object.Destroy(Find<Collider>());
-        Until(() => Find<Notes>() != null);
-        Notes note = Find<Notes>();
+        Notes note = null;
+        for (int spawned = 1; spawned <= 8; spawned++)
+        {
+            Until(() => Engine.objects.Count(go => go.GetComponent<Notes>() != null) == spawned);
+            note = Engine.objects.Select(go => go.GetComponent<Notes>()).Last(n => n != null);
+            Assert.Equal(note.direction, Mathf.Atan2(note.transform.position.z, note.transform.position.x) * Mathf.Rad2Deg, 3);
+        }
         CheckNote(note.gameObject, note.color, note.direction);
     }
 
@@ -280,7 +285,6 @@ public class GameTests
     private static void CheckNote(GameObject note, string colour, float lane)
     {
         Vector3 start = note.transform.position;
-        Assert.Equal(lane, Mathf.Atan2(start.z, start.x) * Mathf.Rad2Deg, 3);
         Program.Run("wait 0.02");
         Assert.Equal(colour, note.GetComponentInChildren<SkinnedMeshRenderer>().material.GetTexture("_MainTex").name);
         Assert.Equal(colour, note.GetComponentInChildren<SpriteRenderer>().sprite.name);
