@@ -83,11 +83,17 @@ public static class Program
         Notes note = go.GetComponent<Notes>();
         Results results = go.GetComponent<Results>();
         Animator animator = go.GetComponent<Animator>();
+        SkinnedMeshRenderer mesh = go.GetComponent<SkinnedMeshRenderer>();
+        SpriteRenderer sprite = go.GetComponent<SpriteRenderer>();
+        AudioSource song = go.GetComponent<AudioSource>();
         line += text != null ? $" text \"{text.text}\"" : "";
         line += button != null ? $" interactable {button.interactable}" : "";
         line += note != null ? $" note {note.color} direction {note.direction} precision {note.precision}" : "";
         line += results != null ? $" score {results.score} best streak {results.highestStreak}" : "";
         line += animator?.stateName != null ? $" state {animator.stateName}" : "";
+        line += mesh != null ? $" skin {mesh.material.GetTexture("_MainTex")?.name}" : "";
+        line += sprite != null ? $" sprite {sprite.sprite?.name}" : "";
+        line += song != null ? $" song playing {song.isPlaying}" : "";
         Console.WriteLine(line);
     }
 }

@@ -157,8 +157,6 @@ namespace UnityEngine
             }
         }
 
-        public int childCount => children.Count;
-
         public Transform GetChild(int index)
         {
             return children[index];
