@@ -153,12 +153,12 @@ public class InputManager : MonoBehaviour
     }
 
     /// <summary>
-    /// Takes the front note out of the queue and destroys it. hasNote is cleared even when more
-    /// notes are still waiting, so those can't be hit until another note enters Miss.
+    /// Takes the front note out of the queue and destroys it. hasNote stays set while more notes
+    /// are still waiting, so the next one can be hit.
     /// </summary>
     private void killNote()
     {
-        hasNote = false;
+        hasNote = curNoteGo.Count > 1;
         NoteClass = null;
         GameObject go = curNoteGo[0];
         curNoteGo.RemoveAt(0);

@@ -131,11 +131,11 @@ public class InputTaldevo : MonoBehaviour
     }
 
     /// <summary>
-    /// Takes out the front note and clears hasNote, even if other notes are still queued.
+    /// Takes out the front note. hasNote stays set while other notes are still queued.
     /// </summary>
     private void killNote()
     {
-        hasNote = false;
+        hasNote = curNoteGo.Count > 1;
         NoteClass = null;
         GameObject go = curNoteGo[0];
         curNoteGo.RemoveAt(0);

@@ -121,6 +121,7 @@ public class GameTests
         Assert.Equal(1, Find<Results>().highestStreak);
         Assert.Contains(Engine.objects, go => go.name == "Burst(Clone)");
         Assert.DoesNotContain(note.gameObject, Engine.objects);
+        HitBothOfTwoQueuedNotes(1f);
     }
 
     [Fact]
@@ -190,6 +191,7 @@ public class GameTests
         Until(() => note.precision == 2);
         Press(note.color);
         Assert.Equal(300, Find<Results>().score);
+        HitBothOfTwoQueuedNotes(-1f);
     }
 
     [Fact]
@@ -274,6 +276,24 @@ public class GameTests
     private static void Aim(float lane, float mirror)
     {
         Program.Run($"stick {(Math.Abs(lane) < 90f ? 1 : -1)} {(lane > 0f ? mirror : -mirror)}");
+    }
+
+    /// <summary>
+    /// Hits the front note while the next one is queued behind it, then that one too: the streak
+    /// goes on from one to three.
+    /// </summary>
+    private static void HitBothOfTwoQueuedNotes(float mirror)
+    {
+        Notes front = NextNote();
+        Until(() => front.precision == -1);
+        Notes behind = NextNote();
+        Until(() => behind.precision == -1);
+        Aim(front.direction, mirror);
+        Press(front.color);
+        Aim(behind.direction, mirror);
+        Until(() => behind.precision == 2);
+        Press(behind.color);
+        Assert.Equal(3, Find<Results>().highestStreak);
     }
 
     private static void Press(string colour)
