@@ -117,13 +117,13 @@ public class InputManager : MonoBehaviour
     }
 
     /// <summary>
-    /// This accepts a 90-degree window centred on the lane angle, e.g. lane 45 accepts 0..90. There
-    /// is no wrap at ±180, so for -135 the values 170..180 are rejected.
+    /// This accepts a 90-degree window centred on the lane angle, e.g. lane 45 accepts 0..90. It
+    /// wraps at ±180, so for -135 the stick straight left, read as 180, is accepted too.
     /// </summary>
     private bool directionRight(float dir)
     {
 
-        if ((direction > (dir + 45)) || (direction < (dir - 45)))
+        if (Mathf.Abs(Mathf.DeltaAngle(dir, direction)) > 45)
         {
             return false;
         }

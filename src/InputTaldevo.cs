@@ -101,11 +101,11 @@ public class InputTaldevo : MonoBehaviour
     }
 
     /// <summary>
-    /// Accepts ±45 degrees around the lane angle, with no wrap at ±180.
+    /// Accepts ±45 degrees around the lane angle, wrapping at ±180.
     /// </summary>
     private bool directionRight(float dir)
     {
-        if( (direction > (dir +  45)) || (direction < (dir - 45)) ){
+        if( Mathf.Abs(Mathf.DeltaAngle(dir, direction)) > 45 ){
             return false;
         }
         return true;

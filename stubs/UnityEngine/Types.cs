@@ -54,6 +54,13 @@ namespace UnityEngine
         public const float Rad2Deg = 57.29578f;
 
         public static float Atan2(float y, float x) => MathF.Atan2(y, x);
+
+        public static float Abs(float f) => MathF.Abs(f);
+
+        /// <summary>
+        /// The shortest turn from current to target, in -180..180 degrees.
+        /// </summary>
+        public static float DeltaAngle(float current, float target) => ((target - current) % 360f + 540f) % 360f - 180f;
     }
 
     public static class Random
