@@ -67,7 +67,7 @@ public class GameManager : MonoBehaviour
         // and its matching angle.
         int randomIndex = Random.Range(0, 4);
         Vector3 pos = positions[randomIndex];
-        GameObject go = Instantiate(note, pos, Quaternion.identity) as GameObject;
+        GameObject go = Instantiate(note, pos, Quaternion.identity);
         // The lane index must be passed on. It sets the angle the player has to aim at.
         go.GetComponent<Notes>().setDirection(randomIndex);
     }

@@ -136,7 +136,7 @@ public class InputManager : MonoBehaviour
         // Precision -1 (Miss) and 0 (Bad) still score through hitProgress, but only Okay and
         // Perfect show a burst.
         if (noteNum > 0) {
-            burst = Instantiate(burstPrefab, curNoteGo[0].transform.position, Quaternion.identity) as GameObject;
+            burst = Instantiate(burstPrefab, curNoteGo[0].transform.position, Quaternion.identity);
 
             Destroy(burst, 0.5f);
         }

@@ -118,7 +118,7 @@ public class InputTaldevo : MonoBehaviour
     private void rightNote(int noteNum)
     {
         scoreManage.hitProgress(noteNum);
-        instantiatedGo = Instantiate(prefab, curNoteGo[0].transform.position, Quaternion.identity) as GameObject;
+        instantiatedGo = Instantiate(prefab, curNoteGo[0].transform.position, Quaternion.identity);
 
         Destroy(instantiatedGo, 0.5f);
         killNote();
